@@ -570,9 +570,9 @@ public class ExtrasUI : MonoBehaviour
         GameObject currentTrack = musicRoomGameObjects[currentSelectedTrackIndex];
         currentTrack.GetComponent<MusicRoomTrack>().StopAudioSource();
         List<MusicRoomTrack> musicRoomTracks = new List<MusicRoomTrack>();
-        foreach (GameObject track in musicRoomGameObjects)
+        foreach (GameObject trackObject in musicRoomGameObjects)
         {
-            musicRoomTracks.Add(track.GetComponent<MusicRoomTrack>());
+            musicRoomTracks.Add(trackObject.GetComponent<MusicRoomTrack>());
         }
         int newTrackIndex = currentSelectedTrackIndex + 1;
         // Searches at most 100 steps for the next unlocked track, wrapping to 0. If none is found
@@ -637,9 +637,9 @@ public class ExtrasUI : MonoBehaviour
         currentTrack.GetComponent<MusicRoomTrack>().StopAudioSource();
 
         List<MusicRoomTrack> musicRoomTracks = new List<MusicRoomTrack>();
-        foreach (GameObject track in musicRoomGameObjects)
+        foreach (GameObject trackObject in musicRoomGameObjects)
         {
-            musicRoomTracks.Add(track.GetComponent<MusicRoomTrack>());
+            musicRoomTracks.Add(trackObject.GetComponent<MusicRoomTrack>());
         }
         int newTrackIndex = currentSelectedTrackIndex - 1;
         // Same bounded search as the next-track step, moving backwards and wrapping to the last
