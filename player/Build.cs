@@ -79,6 +79,12 @@ public static class Build
         return fade;
     }
 
+    // A private [SerializeField] field, as the scene file sets it
+    public static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     // Blank placeholder art and sound
     public static Sprite Sprite(string name, int width = 100, int height = 40)
     {

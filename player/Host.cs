@@ -201,11 +201,13 @@ public static partial class Host
     private static void Show(GameObject go, string path)
     {
         Console.WriteLine(path + ": " + (go.activeInHierarchy ? "active" : go.activeSelf ? "inactive (parent)" : "inactive"));
-        foreach (Component component in go.GetComponents<Component>())
+        Transform transform = go.transform;
+        Console.WriteLine("  " + transform.GetType().Name + ": localPosition=" + transform.localPosition + " eulerAngles=" + transform.eulerAngles
+            + (transform is RectTransform rect ? " sizeDelta=" + rect.sizeDelta : string.Empty) + " children=" + Format(transform.Cast<Transform>().Select(t => t.name)));
+        foreach (Component component in go.GetComponents<Component>().Skip(1))
         {
             System.Type type = component.GetType();
             var fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public)
-                .Where(f => f.DeclaringType.Assembly != typeof(UnityEngine.Object).Assembly || type.Assembly == f.DeclaringType.Assembly)
                 .Select(f => f.Name + "=" + Format(f.GetValue(component)));
             var properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public)
                 .Where(p => p.GetIndexParameters().Length == 0 && p.DeclaringType != typeof(Component) && p.DeclaringType != typeof(UnityEngine.Object) && p.Name != "rectTransform" && p.Name != "image")

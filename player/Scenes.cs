@@ -84,14 +84,14 @@ public static partial class Scenes
         portraits.portraitObject = Obj<RawImage>("Portrait", mainGame).gameObject;
         FadeOut(portraits.portraitObject, 0.5f);
 
-        GameObject title = BuildTitle(canvas, mainGame, ui, escape);
+        GameObject title = BuildTitle(canvas, mainGame, ui, engine, escape);
         BuildMainGame(canvas, mainGame, title, engine, escape);
         BuildParts(canvas, mainGame, title, engine, escape);
     }
 
     static partial void BuildParts(GameObject canvas, GameObject mainGame, GameObject title, AdvEngine engine, EscapeHandler escape);
 
-    private static GameObject BuildTitle(GameObject canvas, GameObject mainGame, GameObject ui, EscapeHandler escape)
+    private static GameObject BuildTitle(GameObject canvas, GameObject mainGame, GameObject ui, AdvEngine engine, EscapeHandler escape)
     {
         Image title = Image("Title", canvas, true, Sprite("TitleBackground"));
         FadeIn(title.gameObject, 1f);
@@ -102,7 +102,8 @@ public static partial class Scenes
         splash.titleImage = title;
         splash.titleLogo = Image("TitleLogo", title.gameObject, false, Sprite("Logo")).gameObject;
         splash.titleButtons = Obj("TitleButtons", title.gameObject, false);
-        Button("Start", splash.titleButtons, title.gameObject, "SetActive:false", mainGame, "SetActive:true", ui, "SetActive:true");
+        AudioSource bgm = engine.soundManager.GetComponentInChildren<AudioSource>();
+        Button("Start", splash.titleButtons, title.gameObject, "SetActive:false", mainGame, "SetActive:true", ui, "SetActive:true", bgm, "Play");
         GameObject exitPrompt = Obj("ExitPrompt", title.gameObject, false);
         QuitGameButton quit = exitPrompt.AddComponent<QuitGameButton>();
         Button("Yes", exitPrompt, quit, "QuitGame");
@@ -141,6 +142,10 @@ public static partial class Scenes
         escape.mainGame = mainGame;
         escape.optionsMenu = options;
         escape.autoToggle = window.checkAuto;
+        MenuButton menu = Button("MenuButton", window.gameObject).gameObject.AddComponent<MenuButton>();
+        Set(menu, "optionsMenu", options);
+        menu.escapeHandler = escape;
+        Wire(menu.GetComponent<Button>().onClick, menu, "OnClick");
 
         TitleOptionsButton toTitle = Button("ExitToTitle", options).gameObject.AddComponent<TitleOptionsButton>();
         toTitle.optionsMenu = options;
