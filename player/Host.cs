@@ -236,7 +236,12 @@ public static partial class Host
             case IEnumerable list:
                 return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
             default:
-                return value.GetType().IsClass ? value.GetType().Name : Convert.ToString(value, CultureInfo.InvariantCulture);
+                System.Type type = value.GetType();
+                if (type.IsClass && type.IsSerializable)
+                {
+                    return "{" + string.Join(" ", type.GetFields().Select(f => f.Name + "=" + Format(f.GetValue(value)))) + "}";
+                }
+                return type.IsClass ? type.Name : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 

@@ -86,10 +86,8 @@ public static partial class Scenes
 
         GameObject title = BuildTitle(canvas, mainGame, ui, engine, escape);
         BuildMainGame(canvas, mainGame, title, engine, escape);
-        BuildParts(canvas, mainGame, title, engine, escape);
+        BuildMinigames(mainGame, engine);
     }
-
-    static partial void BuildParts(GameObject canvas, GameObject mainGame, GameObject title, AdvEngine engine, EscapeHandler escape);
 
     private static GameObject BuildTitle(GameObject canvas, GameObject mainGame, GameObject ui, AdvEngine engine, EscapeHandler escape)
     {

@@ -150,6 +150,8 @@ public class MinigameManager : MonoBehaviour
 
     private void StartMinigameWithName(string name)
     {
+        activeMinigameName = name;
+
         // attempt to load the minigame
         string minigamePath = "Minigames/" + name;
         
@@ -245,6 +247,7 @@ public class MinigameManager : MonoBehaviour
 
     public void PlayStartMinigameSoundEffect()
     {
+        audioSource.PlayOneShot(SEStartMinigame);
     }
     
     public void UpdateMinigameTimer(float currentTime)
