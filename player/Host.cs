@@ -64,11 +64,14 @@ public static partial class Host
                 case "quit":
                     Application.Quit();
                     break;
+                case "text":
+                    Scenes.Page(rest.Substring(0, rest.IndexOf('|')), rest.Substring(rest.IndexOf('|') + 1));
+                    break;
+                case "choices":
+                    Scenes.Choices(rest.Split('|'));
+                    break;
                 default:
-                    if (!Novel(words[0], rest))
-                    {
-                        Console.WriteLine("unknown line: " + line);
-                    }
+                    Console.WriteLine("unknown line: " + line);
                     break;
             }
         }
@@ -76,15 +79,6 @@ public static partial class Host
         {
             Console.WriteLine(e.Message);
         }
-    }
-
-    static partial void NovelLine(string command, string rest, ref bool handled);
-
-    private static bool Novel(string command, string rest)
-    {
-        bool handled = false;
-        NovelLine(command, rest, ref handled);
-        return handled;
     }
 
     private static void Frames(int count)

@@ -23,7 +23,7 @@ public static partial class Scenes
         manager.advEngine = engine;
         manager.audioSource = manager.gameObject.AddComponent<AudioSource>();
         manager.minigameParent = Obj("Minigames", mainGame);
-        manager.decisionButtonParent = Obj("Choices", mainGame);
+        manager.decisionButtonParent = choicesGroup;
         manager.SEMinigameWin = Clip("SEMinigameWin");
         manager.SEMinigameLose = Clip("SEMinigameLose");
         manager.SEStartMinigame = Clip("SEStartMinigame");

@@ -82,6 +82,7 @@ public static partial class Scenes
         GameObject mainGame = Obj("MainGame", canvas, false);
         GameObject ui = Obj("UI", canvas, false);
         portraits.portraitObject = Obj<RawImage>("Portrait", mainGame).gameObject;
+        FadeIn(portraits.portraitObject, 0.5f);
         FadeOut(portraits.portraitObject, 0.5f);
 
         GameObject title = BuildTitle(canvas, mainGame, ui, engine, escape);
@@ -130,20 +131,12 @@ public static partial class Scenes
 
     private static void BuildMainGame(GameObject canvas, GameObject mainGame, GameObject title, AdvEngine engine, EscapeHandler escape)
     {
-        UtageUguiMainGame window = Obj<UtageUguiMainGame>("MessageWindow", mainGame);
-        window.checkSkip = Obj<Toggle>("Skip", window.gameObject);
-        window.checkAuto = Obj<Toggle>("Auto", window.gameObject);
-
         GameObject options = Obj("OptionsMenu", mainGame, false);
         GameObject exitToTitle = Obj("ExitToTitleMenu", mainGame, false);
         GameObject quitMenu = Obj("QuitMenu", mainGame, false);
         escape.mainGame = mainGame;
         escape.optionsMenu = options;
-        escape.autoToggle = window.checkAuto;
-        MenuButton menu = Button("MenuButton", window.gameObject).gameObject.AddComponent<MenuButton>();
-        Set(menu, "optionsMenu", options);
-        menu.escapeHandler = escape;
-        Wire(menu.GetComponent<Button>().onClick, menu, "OnClick");
+        BuildNovelUI(canvas, mainGame, options, engine, escape);
 
         TitleOptionsButton toTitle = Button("ExitToTitle", options).gameObject.AddComponent<TitleOptionsButton>();
         toTitle.optionsMenu = options;

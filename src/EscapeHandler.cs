@@ -27,6 +27,12 @@ public class EscapeHandler : MonoBehaviour
             isInMainGame = true;
         }
 
+        // Escape toggles the options menu in the main game, or closes the open prompt
+        if (Input.GetKeyDown(KeyCode.Escape) && (mainGame.activeSelf || isPromptOpen))
+        {
+            ActivateOptionsMenu();
+        }
+
         // A new end-of-frame coroutine starts every Update, so one runs per frame.
         StartCoroutine(UpdateWasPromptOpen());
     }

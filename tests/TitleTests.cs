@@ -139,7 +139,7 @@ public class TitleTests
         Assert.Equal(Host.Resolve("Canvas/Title/ExitPrompt"), escape.openPrompt);
         s.Run("press Canvas/Title/ExitPrompt/No");
         Assert.False(escape.isPromptOpen);
-        s.Run("press Canvas/Title/TitleButtons/Start", "press Canvas/MainGame/MessageWindow/Auto", "press Canvas/MainGame/MessageWindow/MenuButton");
+        s.Run("press Canvas/Title/TitleButtons/Start", "wait 0.4", "press Canvas/MainGame/MessageWindow/Auto", "press Canvas/MainGame/MessageWindow/MenuButton");
         Assert.False(s.Find<Toggle>("Canvas/MainGame/MessageWindow/Auto").isOn);
         s.Run("press Canvas/MainGame/OptionsMenu/Quit");
         Assert.False(Host.Resolve("Canvas/MainGame/OptionsMenu").activeSelf);
@@ -154,7 +154,7 @@ public class TitleTests
 
     private static void ReturnToTitle(Session s)
     {
-        s.Run("wait 2", "press Canvas/Title/TitleButtons/Start", "press Canvas/MainGame/MessageWindow/MenuButton",
+        s.Run("wait 2", "press Canvas/Title/TitleButtons/Start", "wait 0.4", "press Canvas/MainGame/MessageWindow/MenuButton",
             "press Canvas/MainGame/OptionsMenu/ExitToTitle", "press Canvas/MainGame/ExitToTitleMenu/Yes", "frame");
     }
 }

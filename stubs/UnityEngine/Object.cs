@@ -162,6 +162,7 @@ namespace UnityEngine
         {
             Component component = (Component)Activator.CreateInstance(type, true);
             component.gameObjectValue = this;
+            Cloner.Serialize(component, type, 0);
             components.Add(component);
             if (component is MonoBehaviour behaviour)
             {
@@ -430,18 +431,48 @@ namespace UnityEngine
             return copy;
         }
 
-        private static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+        private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = (field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField));
-                    if (serialized && !field.IsInitOnly)
+                    if (((field.IsPublic && !field.IsNotSerialized) || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly)
                     {
-                        field.SetValue(to, CopyValue(field.GetValue(from), map));
+                        yield return field;
                     }
                 }
+            }
+        }
+
+        // As Unity's serializer leaves them: strings empty, lists and [Serializable] values created
+        public static void Serialize(object target, Type type, int depth)
+        {
+            foreach (FieldInfo field in SerializedFields(type))
+            {
+                Type fieldType = field.FieldType;
+                if (field.GetValue(target) != null || depth > 5)
+                {
+                    continue;
+                }
+                if (fieldType == typeof(string))
+                {
+                    field.SetValue(target, string.Empty);
+                }
+                else if (fieldType.IsClass && fieldType.IsSerializable && !fieldType.IsArray && !typeof(Object).IsAssignableFrom(fieldType) && fieldType.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object value = Activator.CreateInstance(fieldType);
+                    Serialize(value, fieldType, depth + 1);
+                    field.SetValue(target, value);
+                }
+            }
+        }
+
+        private static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map)
+        {
+            foreach (FieldInfo field in SerializedFields(type))
+            {
+                field.SetValue(to, CopyValue(field.GetValue(from), map));
             }
         }
 
