@@ -77,6 +77,7 @@ public static partial class Scenes
         GalleryManager gallery = Obj<GalleryManager>("GalleryManager");
         gallery.gameObject.AddComponent<AudioSource>();
         gallery.engine = engine;
+        FillGallery(gallery);
 
         GameObject canvas = Obj("Canvas");
         GameObject mainGame = Obj("MainGame", canvas, false);
@@ -86,6 +87,7 @@ public static partial class Scenes
         FadeOut(portraits.portraitObject, 0.5f);
 
         GameObject title = BuildTitle(canvas, mainGame, ui, engine, escape);
+        BuildExtras(title, title.transform.Find("TitleButtons").gameObject, camera);
         BuildMainGame(canvas, mainGame, title, engine, escape);
         BuildMinigames(mainGame, engine);
     }

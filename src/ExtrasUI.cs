@@ -602,15 +602,9 @@ public class ExtrasUI : MonoBehaviour
             currentPageIndex = 0;
         }
 
-        int prevTrackIndex = currentSelectedTrackIndex - 1;
-        if (prevTrackIndex < 0)
-        {
-            prevTrackIndex = musicRoomGameObjects.Count - 1;
-        }
-
-        // The page is placed again only when the track before the new one is off its page, meaning
-        // the selection crossed a page edge.
-        if (prevTrackIndex < (currentPageIndex * 10) || prevTrackIndex > (((currentPageIndex + 1) * 10) - 1))
+        // The page is placed again only when the new track is on another page than the one shown,
+        // meaning the selection crossed a page edge.
+        if (currentPageIndex != this.musicRoomIndex)
         {
             PlaceMusicTracksForPage(currentPageIndex);
         }
@@ -667,14 +661,7 @@ public class ExtrasUI : MonoBehaviour
             currentPageIndex = 0;
         }
 
-        int nextTrackIndex = currentSelectedTrackIndex + 1;
-        if (nextTrackIndex >= musicRoomGameObjects.Count)
-        {
-            nextTrackIndex = 0;
-        }
-
-        // Unlike the next-track check, the lower bound here is page start minus one.
-        if (nextTrackIndex < ((currentPageIndex * 10) - 1) || nextTrackIndex > (((currentPageIndex + 1) * 10) - 1))
+        if (currentPageIndex != this.musicRoomIndex)
         {
             PlaceMusicTracksForPage(currentPageIndex);
         }

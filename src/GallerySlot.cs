@@ -77,6 +77,11 @@ public class GallerySlot : MonoBehaviour
                 textures.Add(loadingSprite);
                 gameObject.SetActive(true);
                 EnableClickingSlot(false);
+                // An unlocked slot hands its bundle to the loader, which loads the sprites waited for below
+                if (isUnlocked)
+                {
+                    FindObjectOfType<AssetBundleLoader>().loadQueue.Add(new AssetManager.BundleUnlock(unlockKey, AssetManager.GetAssetBundleName(unlockKey)));
+                }
                 StartCoroutine(WaitForSpriteLoad());
                 return;
             }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +16,12 @@ public class Session : IDisposable
     public Session(params string[] args)
     {
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+        // AssetManager's bundle cache is static, as in the game; each run starts with it empty
+        foreach (string cache in new[] { "activeBundles", "loadingBundles" })
+        {
+            ((System.Collections.IDictionary)typeof(AssetManager).GetField(cache, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+        }
+        AssetManager.unlockToSprite.Clear();
         Player.Start(args);
     }
 
@@ -39,6 +47,13 @@ public class Session : IDisposable
     public T Find<T>(string path) where T : Component
     {
         return Host.Resolve(path).GetComponent<T>();
+    }
+
+    // The names of the bundles AssetManager holds loaded
+    public static string[] ActiveBundles()
+    {
+        var bundles = (System.Collections.IDictionary)typeof(AssetManager).GetField("activeBundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        return bundles.Keys.Cast<string>().OrderBy(k => k).ToArray();
     }
 
     public void Dispose()
