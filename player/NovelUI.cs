@@ -96,6 +96,8 @@ public static partial class Scenes
         Wire(toggle.gameObject.AddComponent<Button>().onClick, toggle, "OnClick");
         toggle.menuToggleRightArrow = toggle.menuToggleImage.sprite;
         toggle.menuToggleRightArrowHover = Sprite("ArrowRightHover", 30, 60);
+        toggle.menuMouseOver.unhoverImage = toggle.menuToggleRightArrow;
+        toggle.menuMouseOver.hoverImage = toggle.menuToggleRightArrowHover;
         toggle.menuToggleLeftArrow = Sprite("ArrowLeft", 40, 60);
         toggle.menuToggleLeftArrowHover = Sprite("ArrowLeftHover", 40, 60);
         toggle.menuRectExpanded = (RectTransform)Obj("Expanded", window.gameObject).transform;

@@ -90,6 +90,7 @@ public static partial class Scenes
         BuildExtras(title, title.transform.Find("TitleButtons").gameObject, camera);
         BuildMainGame(canvas, mainGame, title, engine, escape);
         BuildMinigames(mainGame, engine);
+        BuildEffects(title, mainGame.transform.Find("OptionsMenu").gameObject, camera);
     }
 
     private static GameObject BuildTitle(GameObject canvas, GameObject mainGame, GameObject ui, AdvEngine engine, EscapeHandler escape)

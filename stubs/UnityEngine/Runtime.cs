@@ -186,16 +186,12 @@ namespace UnityEngine
     [Serializable]
     public class Material
     {
-        private Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        // Host side reads it: the offsets set, by texture name
+        public Dictionary<string, Vector2> textureOffsets = new Dictionary<string, Vector2>();
 
         public void SetTextureOffset(string textureName, Vector2 offset)
         {
-            offsets[textureName] = offset;
-        }
-
-        public Vector2 GetTextureOffset(string textureName)
-        {
-            return offsets.TryGetValue(textureName, out Vector2 offset) ? offset : Vector2.zero;
+            textureOffsets[textureName] = offset;
         }
     }
 
