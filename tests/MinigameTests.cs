@@ -85,7 +85,8 @@ public class MinigameTests
         using Session s = Begin("FirstEncounterGame", null, "send MinigameManager StartFirstEncounter");
         Assert.True(Host.Resolve("Canvas/MainGame/Timer/TimerBar").activeSelf);
         Assert.Equal(0, Host.Resolve(Games + "FirstEncounterGame(Clone)").transform.GetSiblingIndexForTest());
-        s.Run("press " + Games + "FirstEncounterGame(Clone)/Instructions/Skip");
+        Object.FindObjectOfType<AdvEngine>().Param.values["FirstEncounterGame"] = 1;
+        Assert.DoesNotContain("not found", s.Run("press " + Games + "FirstEncounterGame(Clone)/Instructions/Skip"));
         Assert.Equal(0, Param("FirstEncounterGame"));
         Assert.True(Host.Resolve("Canvas/MainGame/LoseImage").activeSelf);
     }
