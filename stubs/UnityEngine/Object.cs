@@ -347,11 +347,6 @@ namespace UnityEngine
             Engine.Step(coroutine);
             return coroutine;
         }
-
-        public void StopAllCoroutines()
-        {
-            Engine.routines.RemoveAll(r => r.owner == this);
-        }
     }
 
     public sealed class Coroutine

@@ -100,7 +100,6 @@ namespace UnityEngine.UI
         public Image image
         {
             get { return targetGraphic as Image ?? GetComponent<Image>(); }
-            set { targetGraphic = value; }
         }
     }
 
@@ -132,7 +131,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        public float value;
     }
 
     public class Scrollbar : Selectable

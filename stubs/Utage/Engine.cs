@@ -116,7 +116,6 @@ namespace Utage
 
     public enum AdvColumnName
     {
-        Command,
         Arg1,
         Arg2,
         Arg3,
