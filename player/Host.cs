@@ -79,6 +79,10 @@ public static partial class Host
         {
             Console.WriteLine(e.Message);
         }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is System.Collections.Generic.KeyNotFoundException)
+        {
+            Console.WriteLine("bad line: " + line + " (" + e.Message + ")");
+        }
     }
 
     private static void Frames(int count)

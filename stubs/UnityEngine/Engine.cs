@@ -95,6 +95,7 @@ namespace UnityEngine
         // Host side: destroys the loaded scene and runs the builder of build index i
         public static void LoadScene(int index)
         {
+            Action builder = sceneBuilders[index];
             foreach (GameObject go in gameObjects.ToList())
             {
                 if (!go.destroyed && !go.IsAsset && ReferenceEquals(go.transform.parent, null))
@@ -107,7 +108,7 @@ namespace UnityEngine
             building = true;
             try
             {
-                sceneBuilders[index]();
+                builder();
             }
             finally
             {
