@@ -21,8 +21,6 @@ public static partial class Scenes
         {
             gallery.musicUnlocks.Add(new GalleryManager.MusicUnlock { unlockKey = track, musicTrack = new List<AudioClip>() });
         }
-        gallery.gallerySlots = new List<GameObject>();
-        gallery.cgGallerySlots = new List<GameObject>();
     }
 
     private static void BuildExtras(GameObject title, GameObject titleButtons, Camera camera)
@@ -51,7 +49,6 @@ public static partial class Scenes
         extras.BGGalleryLabel = Sprite("BGLabel");
         extras.CGGalleryLabel = Sprite("CGLabel");
         extras.lockedGalleryImage = Sprite("Locked");
-        extras.gallerySlotLocations = new List<GameObject>();
         for (int i = 1; i <= 6; i++)
         {
             extras.gallerySlotLocations.Add(Obj("SlotLocation" + i, galleryMenu));
@@ -66,7 +63,6 @@ public static partial class Scenes
         {
             GallerySlot gallerySlot = slot.AddComponent<Image>().gameObject.AddComponent<GallerySlot>();
             gallerySlot.loadingSprite = Sprite("Loading");
-            gallerySlot.textures = new List<Sprite>();
             Image hover = Image("Hover", slot, true, Sprite("SlotFrame"));
             MouseOverImage mouseOver = hover.gameObject.AddComponent<MouseOverImage>();
             mouseOver.unhoverImage = hover.sprite;
@@ -98,7 +94,6 @@ public static partial class Scenes
         GameObject room = extras.musicRoomMenu = Obj("MusicRoom", extras.extrasMenu, false);
         extras.extrasAudioSource = room.AddComponent<AudioSource>();
         extras.trackName = Text("TrackName", room);
-        extras.musicTrackLocations = new List<GameObject>();
         for (int i = 1; i <= 10; i++)
         {
             extras.musicTrackLocations.Add(Obj("TrackLocation" + i, room));

@@ -186,8 +186,7 @@ public static partial class Scenes
         UtageUguiSaveLoad load = loadScreen.AddComponent<UtageUguiSaveLoad>();
         load.saveManager = saveManager;
         load.autoSaveItem = Slot(loadScreen, "AutoSlot");
-        Wire(load.autoSaveItem.GetComponent<Button>().onClick, load, "OnTap");
-        load.autoSaveItem.GetComponent<Button>().onClick.persistentCalls[0].argument = load.autoSaveItem;
+        load.autoSaveItem.GetComponent<Button>().onClick.AddPersistentListener(load, "OnTap", load.autoSaveItem);
         for (int i = 1; i <= saveManager.saveSlotCount; i++)
         {
             UtageUguiSaveLoadItem saveSlot = Slot(saveScreen, "Slot" + i);
