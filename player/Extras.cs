@@ -101,11 +101,15 @@ public static partial class Scenes
         }
         extras.musicRoomNextPageButton = Button("NextPage", room, extras, "LoadNextMusicRoomPage").gameObject;
         extras.musicRoomPreviousPageButton = Button("PreviousPage", room, extras, "LoadPreviousMusicRoomPage").gameObject;
-        extras.playPauseButton = Button("PlayPause", room, extras, "ToggleCurrentTrack").gameObject;
-        extras.playPauseButton.AddComponent<MouseOverButton>();
-        extras.playPauseButtonImage = Image("Icon", extras.playPauseButton, true).gameObject;
         extras.playButtonIdle = Sprite("Play");
         extras.playButtonHover = Sprite("PlayHover");
+        // Before a track is picked the button shows Play
+        extras.playPauseButton = Button("PlayPause", room, extras, "ToggleCurrentTrack").gameObject;
+        extras.playPauseButton.GetComponent<Image>().sprite = extras.playButtonIdle;
+        MouseOverButton playPauseMouseOver = extras.playPauseButton.AddComponent<MouseOverButton>();
+        playPauseMouseOver.unhoverImage = extras.playButtonIdle;
+        playPauseMouseOver.hoverImage = extras.playButtonHover;
+        extras.playPauseButtonImage = Image("Icon", extras.playPauseButton, true, extras.playButtonIdle).gameObject;
         extras.pauseButtonIdle = Sprite("Pause");
         extras.pauseButtonHover = Sprite("PauseHover");
         extras.prevSongButton = Button("PreviousSong", room, extras, "LoadPreviousMusicTrack").gameObject;
@@ -129,8 +133,9 @@ public static partial class Scenes
 
         extras.musicTrackPrefab = Engine.Prefab("MusicRoomTrack", track =>
         {
-            track.AddComponent<AudioSource>();
+            AudioSource source = track.AddComponent<AudioSource>();
             MusicRoomTrack musicTrack = track.AddComponent<MusicRoomTrack>();
+            musicTrack.trackAudioSource = source;
             musicTrack.numberText = Text("Number", track);
             musicTrack.trackName = Text("Name", track);
             musicTrack.diamondParent = Obj("DiamondParent", track);

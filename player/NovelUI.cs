@@ -15,8 +15,6 @@ public static partial class Scenes
     private static UguiNovelText pageMessage;
     private static GameObject choicesGroup;
     private static GameObject decisionButton;
-    private static GameObject backlogContent;
-    private static GameObject logEntry;
 
     private static void BuildNovelUI(GameObject canvas, GameObject mainGame, GameObject options, AdvEngine engine, EscapeHandler escape)
     {
@@ -46,13 +44,21 @@ public static partial class Scenes
             ((RectTransform)prefab.transform).sizeDelta = new Vector2(600, 60);
         });
 
-        GameObject backlog = Obj("Backlog", mainGame, false);
-        Wire(window.transform.Find("LogButton").GetComponent<Button>().onClick, backlog, "SetActive:true");
-        BackButton(backlog, escape);
-        LogEntryManager log = Obj<LogEntryManager>("Content", backlog);
-        backlogContent = log.gameObject;
-        log.logScroll = Obj<Scrollbar>("LogScroll", backlog);
-        logEntry = Engine.Prefab("LogEntry", prefab =>
+        AdvUguiBacklogManager backlog = Obj<AdvUguiBacklogManager>("Backlog", mainGame, false);
+        Wire(window.transform.Find("LogButton").GetComponent<Button>().onClick, backlog.gameObject, "SetActive:true");
+        BackButton(backlog.gameObject, escape);
+        LogEntryManager log = Obj<LogEntryManager>("Content", backlog.gameObject);
+        log.logScroll = Obj<Scrollbar>("LogScroll", backlog.gameObject);
+        backlog.engine = engine;
+        backlog.content = log.transform;
+        backlog.initItem = (entry, page) =>
+        {
+            entry.characterName.text = page[0];
+            UguiNovelText text = entry.transform.Find("text").GetComponent<UguiNovelText>();
+            text.text = page[1];
+            text.rectTransform.sizeDelta = new Vector2(500, 28 * Lines(page[1], 40));
+        };
+        backlog.itemPrefab = Engine.Prefab("LogEntry", prefab =>
         {
             AdvUguiBacklog entry = prefab.AddComponent<AdvUguiBacklog>();
             LogEntrySizer sizer = prefab.AddComponent<LogEntrySizer>();
@@ -179,24 +185,22 @@ public static partial class Scenes
         Button("Yes", delete.childObjects, delete, "ClickYes");
         Button("No", delete.childObjects, delete, "ClickNo");
 
+        // One slot prefab for both screens; a save slot's click opens the overwrite prompt, a load slot's loads
+        GameObject slotPrefab = Engine.Prefab("Slot", Slot);
         UtageUguiSaveLoad save = saveScreen.AddComponent<UtageUguiSaveLoad>();
         save.saveManager = saveManager;
         save.isSave = true;
+        save.itemPrefab = slotPrefab;
+        save.wireItem = slot =>
+        {
+            slot.GetComponent<Button>().onClick.AddPersistentListener(overwrite, "InitializePrompt", slot);
+            slot.GetComponent<Button>().onClick.AddPersistentListener(slot.GetComponent<SaveLoadItem>(), "MouseClicked");
+        };
         overwrite.utageSaveLoad = save;
         UtageUguiSaveLoad load = loadScreen.AddComponent<UtageUguiSaveLoad>();
         load.saveManager = saveManager;
-        load.autoSaveItem = Slot(loadScreen, "AutoSlot");
-        load.autoSaveItem.GetComponent<Button>().onClick.AddPersistentListener(load, "OnTap", load.autoSaveItem);
-        for (int i = 1; i <= saveManager.saveSlotCount; i++)
-        {
-            UtageUguiSaveLoadItem saveSlot = Slot(saveScreen, "Slot" + i);
-            saveSlot.GetComponent<Button>().onClick.AddPersistentListener(overwrite, "InitializePrompt", saveSlot);
-            saveSlot.GetComponent<Button>().onClick.AddPersistentListener(saveSlot.GetComponent<SaveLoadItem>(), "MouseClicked");
-            save.items.Add(saveSlot);
-            UtageUguiSaveLoadItem loadSlot = Slot(loadScreen, "Slot" + i);
-            loadSlot.GetComponent<Button>().onClick.AddPersistentListener(load, "OnTap", loadSlot);
-            load.items.Add(loadSlot);
-        }
+        load.itemPrefab = slotPrefab;
+        load.wireItem = slot => slot.GetComponent<Button>().onClick.AddPersistentListener(load, "OnTap", slot);
     }
 
     // The click-catcher around a prompt; a click on it closes the prompt
@@ -209,9 +213,10 @@ public static partial class Scenes
         return outside.gameObject;
     }
 
-    private static UtageUguiSaveLoadItem Slot(GameObject screen, string name)
+    private static void Slot(GameObject prefab)
     {
-        Button button = Button(name, screen);
+        prefab.AddComponent<Image>().sprite = Sprite("Slot");
+        Button button = prefab.AddComponent<Button>();
         UtageUguiSaveLoadItem item = button.gameObject.AddComponent<UtageUguiSaveLoadItem>();
         SaveLoadItem slot = button.gameObject.AddComponent<SaveLoadItem>();
         slot.emptySlot = new Texture2D { name = "EmptySlot" };
@@ -229,7 +234,6 @@ public static partial class Scenes
         Wire(delete.GetComponent<Button>().onClick, delete, "MouseClick");
         delete.gameObject.SetActive(false);
         slot.deleteSaveButton = delete.gameObject;
-        return item;
     }
 
     private static void NameEntry(GameObject mainGame, AdvEngine engine, string name, bool isFirstName)
@@ -251,18 +255,15 @@ public static partial class Scenes
         character.nextButton = Button("NextButton", character.inputCanvas.gameObject, character, "OnEndEditInputFiled").gameObject;
     }
 
-    // The host's `text NAME|MESSAGE`: the message window shows the page and the backlog gets an entry
+    // The host's `text NAME|MESSAGE`: the message window shows the page and the backlog keeps it
     public static void Page(string name, string message)
     {
         pageName.text = name;
         pageName.rectTransform.sizeDelta = new Vector2(name.Length * 20, 30);
         pageMessage.text = message;
-        Object.FindObjectOfType<AdvEngine>().pageText = message;
-        GameObject entry = Object.Instantiate(logEntry, backlogContent.transform);
-        entry.GetComponent<AdvUguiBacklog>().characterName.text = name;
-        UguiNovelText text = entry.transform.Find("text").GetComponent<UguiNovelText>();
-        text.text = message;
-        text.rectTransform.sizeDelta = new Vector2(500, 28 * Lines(message, 40));
+        AdvEngine engine = Object.FindObjectOfType<AdvEngine>();
+        engine.pageText = message;
+        engine.backlog.Add(new[] { name, message });
     }
 
     // The host's `choices A|B…`: a DecisionButton per choice under the choices group
@@ -277,6 +278,8 @@ public static partial class Scenes
         {
             Engine.Frame();
         }
+        // The selection view lays each selection out from the group's place in the scene
+        choicesGroup.transform.localPosition = Vector3.zero;
         foreach (string choice in choices)
         {
             DecisionButton button = Object.Instantiate(decisionButton, choicesGroup.transform).GetComponent<DecisionButton>();

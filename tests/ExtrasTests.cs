@@ -197,6 +197,20 @@ public class ExtrasTests
     }
 
     [Fact]
+    public void BeforeAPickThePlayButtonShowsPlayAndPreviousWrapsToTheLastUnlockedTrack()
+    {
+        using Session s = Title();
+        s.Run("press Canvas/Title/TitleButtons/Extras", "press " + Extras + "ExtrasOptions/MusicRoom", "frame");
+        Assert.Equal("Play", s.Find<Image>(Room + "PlayPause/Icon").sprite.name);
+        s.Run("call " + Room + "PlayPause MouseEnter", "call Canvas/Title/Extras HoverPlayPauseButton");
+        Assert.Equal("PlayHover", s.Find<Image>(Room + "PlayPause").sprite.name);
+        Assert.Equal("PlayHover", s.Find<Image>(Room + "PlayPause/Icon").sprite.name);
+        s.Run("press " + Room + "PreviousSong");
+        Assert.Equal("BGM28-Crystal_Skies", s.Find<AudioSource>(Room.TrimEnd('/')).clip.name);
+        Assert.Equal("Crystal Skies", s.Find<Text>(Room + "TrackName").text);
+    }
+
+    [Fact]
     public void SoundTestButtonLoopsItsParentsClipOnTheGalleryManager()
     {
         using Session s = Title();

@@ -110,6 +110,19 @@ public class NovelTests
     }
 
     [Fact]
+    public void ASaveMadeAfterTheLoadScreenWasOpenedCanBeDeleted()
+    {
+        using Session s = Game();
+        s.Run("text Aria|We set out at dawn.", "key Escape", "frame", "press Canvas/MainGame/OptionsMenu/Load", "frame", "press Canvas/MainGame/Load/Back", "frame");
+        SaveInto(s, "Slot2");
+        s.Run("key Escape", "frame", "press Canvas/MainGame/OptionsMenu/Load", "frame");
+        Assert.True(Active("Canvas/MainGame/Load/Slot2/DeleteButton"));
+        Assert.Equal(0.5f, s.Find<Image>("Canvas/MainGame/Load/Slot2/DeleteButton").color.a);
+        s.Run("press Canvas/MainGame/Load/Slot2/DeleteButton", "press Canvas/MainGame/DeleteSavePrompt/Panel/Yes");
+        Assert.False(s.Find<UtageUguiSaveLoadItem>("Canvas/MainGame/Load/Slot2").Data.IsSaved);
+    }
+
+    [Fact]
     public void FormatDateReordersTheSlotDate()
     {
         using Session s = Game();
@@ -239,6 +252,17 @@ public class NovelTests
         Assert.Equal(148f, s.Find<RectTransform>("Canvas/MainGame/Choices").sizeDelta.y);
     }
 
+    [Fact]
+    public void EachSelectionStartsTheChoicesGroupAtItsScenePosition()
+    {
+        using Session s = Game();
+        s.Run("choices Go left|Take the long road through the dark forest|Stay", "wait 0.1",
+            "choices Follow the river all the way down to the sea and then sail east|Rest", "wait 0.1");
+        Assert.Equal(169f, s.Find<RectTransform>("Canvas/MainGame/Choices").localPosition.y, 2);
+        s.Run("choices Yes||No", "wait 0.1");
+        Assert.Equal(109f, s.Find<RectTransform>("Canvas/MainGame/Choices").localPosition.y, 2);
+    }
+
     private static float[] Backlog(Session s, params string[] pages)
     {
         s.Run(pages.Select(p => "text " + p).ToArray());
@@ -254,6 +278,19 @@ public class NovelTests
         Assert.True(s.Find<Image>("Canvas/MainGame/Backlog/Content/LogEntry(Clone)[2]/Divider").enabled);
         using Session named = Game();
         Assert.Equal(new[] { 195f, 110f }, Backlog(named, "Aria|Hi.", "Bram|Go."));
+    }
+
+    [Fact]
+    public void ReopeningTheBacklogLaysItOutAsAFreshOne()
+    {
+        using Session s = Game();
+        Backlog(s, "Aria|Hi.", "|Rain falls on the old inn while the travellers sleep soundly.", "|Thunder.", "Bram|Go.", "Cole|We leave at dawn.");
+        s.Run("press Canvas/MainGame/Backlog/Back", "frame");
+        float[] expected = { 195f, 103f, 40f, 130f, 110f, 110f };
+        Assert.Equal(expected, Backlog(s, "Dana|Later."));
+        s.Run("press Canvas/MainGame/Backlog/Back", "frame");
+        Assert.Equal(expected, Backlog(s));
+        Assert.Equal(-24f, s.Find<RectTransform>("Canvas/MainGame/Backlog/Content/LogEntry(Clone)[2]/Divider").localPosition.y);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Utage engine: AdvEngine with its parameter sheet, scenario player and sound
-// manager, the config's BGM volume, and the SendMessageByName scenario command.
+// manager, the config's BGM volume, the SendMessageByName scenario command, and the backlog screen.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,6 +13,8 @@ namespace Utage
         public SoundManager soundManager;
         // Host side: the text of the page the message window shows
         public string pageText = string.Empty;
+        // Host side: the pages the backlog keeps, each a name and a message
+        public List<string[]> backlog = new List<string[]>();
         private AdvParamManager param = new AdvParamManager();
         private AdvScenarioPlayer scenarioPlayer = new AdvScenarioPlayer();
 
@@ -168,6 +170,32 @@ namespace Utage
     public class AdvUguiBacklog : MonoBehaviour
     {
         public UguiNovelText characterName;
+    }
+
+    // The backlog screen: each time it opens, its old entries go and an entry a kept page is made anew
+    // from the prefab
+    public class AdvUguiBacklogManager : MonoBehaviour
+    {
+        public AdvEngine engine;
+        public Transform content;
+        public GameObject itemPrefab;
+        // Host side: fills a new entry with its page, laid out as the engine's text would be
+        public Action<AdvUguiBacklog, string[]> initItem;
+
+        private void OnEnable()
+        {
+            for (int i = content.childCount - 1; i >= 0; i--)
+            {
+                // Taken out at once, so only the new entries are in the log this frame
+                GameObject old = content.GetChild(i).gameObject;
+                old.transform.SetParent(null);
+                Destroy(old);
+            }
+            foreach (string[] page in engine.backlog)
+            {
+                initItem(Instantiate(itemPrefab, content).GetComponent<AdvUguiBacklog>(), page);
+            }
+        }
     }
 
     public class UguiVerticalAlignGroup : MonoBehaviour

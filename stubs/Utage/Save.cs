@@ -174,24 +174,48 @@ public class UtageUguiSaveLoadItem : MonoBehaviour
     }
 }
 
-// The save or load screen: fills its slots when shown
+// The save or load screen: each time it opens, its old slots go and its slots (the load screen's auto
+// slot too) are made anew from the prefab and filled
 public class UtageUguiSaveLoad : MonoBehaviour
 {
     public AdvSaveManager saveManager;
     public bool isSave;
+    public GameObject itemPrefab;
     public UtageUguiSaveLoadItem autoSaveItem;
     public List<UtageUguiSaveLoadItem> items = new List<UtageUguiSaveLoadItem>();
+    // Host side: wires a new slot's click, as the screen's scene does
+    public Action<UtageUguiSaveLoadItem> wireItem;
 
     private void OnEnable()
     {
         if (autoSaveItem != null)
         {
-            autoSaveItem.Init(saveManager.AutoSaveData);
+            items.Add(autoSaveItem);
         }
-        for (int i = 0; i < items.Count; i++)
+        foreach (UtageUguiSaveLoadItem old in items)
         {
-            items[i].Init(saveManager.SaveDataList[i]);
+            // Taken out at once, so only the new slots answer to their names this frame
+            old.transform.SetParent(null);
+            Destroy(old.gameObject);
         }
+        items.Clear();
+        if (!isSave)
+        {
+            autoSaveItem = MakeItem(saveManager.AutoSaveData);
+        }
+        foreach (AdvSaveData data in saveManager.SaveDataList)
+        {
+            items.Add(MakeItem(data));
+        }
+    }
+
+    private UtageUguiSaveLoadItem MakeItem(AdvSaveData data)
+    {
+        UtageUguiSaveLoadItem item = Instantiate(itemPrefab, transform).GetComponent<UtageUguiSaveLoadItem>();
+        item.gameObject.name = data.IsAutoSave ? "AutoSlot" : "Slot" + data.No;
+        item.Init(data);
+        wireItem(item);
+        return item;
     }
 
     public void SaveGameFromPrompt(UtageUguiSaveLoadItem item)
