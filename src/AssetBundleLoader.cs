@@ -94,6 +94,8 @@ public class AssetBundleLoader : MonoBehaviour {
                 }
             }
 
+            // Entries from an earlier load of this key are dropped so lookups see the new sprites
+            unlockToSprite = unlockToSprite.Where(u => u.Key.unlockKey != currentBg).ToDictionary(t => t.Key, t => t.Value);
             unlockToSprite.Add(new AssetManager.BundleUnlock(currentBg, assetBundleName), loadedSprites.ToArray());
         }
 
@@ -148,6 +150,7 @@ public class AssetBundleLoader : MonoBehaviour {
         AssetBundleRequest assetRequest = bundle.LoadAllAssetsAsync<Sprite>();
         yield return assetRequest;
         Object[] asset = assetRequest.allAssets;
+        bundle.Unload(false);
     }
 
     public Sprite[] GetSpriteListForUnlock(string unlockKey) {

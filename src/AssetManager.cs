@@ -37,7 +37,7 @@ public static class AssetManager
 
     /// <summary>
     /// Returns the cached bundle when one is active or loading; otherwise starts a load and caches
-    /// whatever the request holds at that moment.
+    /// the bundle it gives, unless that failed.
     /// </summary>
     public static AssetBundle GetAssetBundleForFile(string filePath)
     {
@@ -54,8 +54,10 @@ public static class AssetManager
         else{
             AssetBundleCreateRequest bundleRequest = AssetBundle.LoadFromFileAsync(Path.Combine(Application.streamingAssetsPath, bundleName));
             // Caching the bundle here means later LoadAssetBundleByName calls for the same name
-            // skip loading it again.
-            activeBundles.Add(bundleName, bundleRequest.assetBundle);
+            // skip loading it again; a bundle that failed to load is not cached.
+            if (bundleRequest.assetBundle != null){
+                activeBundles.Add(bundleName, bundleRequest.assetBundle);
+            }
             return bundleRequest.assetBundle;
         }
     }
@@ -76,9 +78,11 @@ public static class AssetManager
                 yield return null;
             }
             // Removed from loadingBundles before adding to activeBundles, keeping the name in only
-            // one dictionary at a time.
+            // one dictionary at a time; a bundle that failed to load is not made active.
             loadingBundles.Remove(bundleName);
-            activeBundles.Add(bundleName, bundle.assetBundle);
+            if (bundle.assetBundle != null){
+                activeBundles.Add(bundleName, bundle.assetBundle);
+            }
         }
     }
 
@@ -100,13 +104,13 @@ public static class AssetManager
     }
 
     /// <summary>
-    /// LoadAssetBundleByName is an iterator, so calling it without StartCoroutine or iterating it
-    /// runs none of its body.
+    /// LoadAssetBundleByName is an iterator, so it is run as a coroutine on the scene's
+    /// AssetBundleLoader.
     /// </summary>
     public static void LoadAssetBundleByFilePath(string filePath)
     {
         string bundleName = GetAssetBundleName(filePath);
-        LoadAssetBundleByName(bundleName);
+        UnityEngine.Object.FindObjectOfType<AssetBundleLoader>().StartCoroutine(LoadAssetBundleByName(bundleName));
     }
 
     public static void UnloadAssetBundleByFilePath(string filePath)
@@ -172,6 +176,7 @@ public static class AssetManager
         yield return assetRequest;
 
         Sprite asset = assetRequest.asset as Sprite;
+        bundle.Unload(false);
     }
 
     /// <summary>
@@ -502,11 +507,11 @@ public static class AssetManager
         }
         else if (episode.Contains("E3S4")){
             bundles.Add("wolfsdencity");
-            bundles.Add("inn_wolfsden");
+            bundles.Add("innwolfsden");
             bundles.Add("valleypath");
         }
         else if (episode.Contains("E3S5")){
-            bundles.Add("inn_wolfsden");
+            bundles.Add("innwolfsden");
             bundles.Add("wolfsdenmanor");
             bundles.Add("wolfsdencity");
             bundles.Add("merchant_shop");
@@ -514,7 +519,7 @@ public static class AssetManager
             bundles.Add("blacksmithshop");
         }
         else if (episode.Contains("E3S6")){
-            bundles.Add("inn_wolfsden");
+            bundles.Add("innwolfsden");
             bundles.Add("wolfsdenmanor");
             bundles.Add("wolfsdencourtyard");
             bundles.Add("wolfsdenroom");
@@ -539,7 +544,7 @@ public static class AssetManager
             bundles.Add("hotsprings");
         }
         else if (episode.Contains("E3S12")){
-            bundles.Add("inn_elendale");
+            bundles.Add("innelendale");
             bundles.Add("inn_room");
             bundles.Add("valleypath");
         }
@@ -581,15 +586,15 @@ public static class AssetManager
         }
         else if (episode.Contains("E4S6")){
             bundles.Add("open_field2");
-            bundles.Add("inn_coral");
+            bundles.Add("inncoral");
             bundles.Add("costacoral");
             bundles.Add("beach");
         }
         else if (episode.Contains("E4S7")){
-            bundles.Add("inn_coral");
+            bundles.Add("inncoral");
         }
         else if (episode.Contains("E4S8")){
-            bundles.Add("inn_coral");
+            bundles.Add("inncoral");
             bundles.Add("open_field2");
             bundles.Add("campfire");
         }
@@ -638,7 +643,7 @@ public static class AssetManager
             bundles.Add("mejuhhcity");
             bundles.Add("campfire");
             bundles.Add("valleypath");
-            bundles.Add("inn_mejuhh");
+            bundles.Add("innmejuhh");
             bundles.Add("inn_room");
             bundles.Add("mejuhhbalcony");
         }
@@ -670,7 +675,7 @@ public static class AssetManager
             bundles.Add("forest");
         }
         else if (episode.Contains("E5S13")){
-            bundles.Add("inn_night");
+            bundles.Add("inn");
             bundles.Add("mageacademylab");
             bundles.Add("mageacademyoutside");
         }

@@ -22,4 +22,13 @@ public class AssetManagerTests
         Assert.Equal("embermysthut", AssetManager.GetAssetBundleName("embermysthut_day"));
         Assert.Equal(string.Empty, AssetManager.GetAssetBundleName("nowhere"));
     }
+
+    [Fact]
+    public void EpisodesNameTheInnsAsTheirPathsDo()
+    {
+        foreach (string episode in new[] { "E3S4", "E3S6", "E3S12", "E4S6", "E5S7", "E5S13" })
+        {
+            Assert.All(AssetManager.GetBundlesForEpisode(episode), b => Assert.Equal(b, AssetManager.GetAssetBundleName(b)));
+        }
+    }
 }

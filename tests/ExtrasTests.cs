@@ -248,5 +248,17 @@ public class ExtrasTests
         Assert.Equal(new[] { "bazada", "forest" }, Session.ActiveBundles());
         s.Run("call AssetBundleLoader LoadBundlesForEpisode E1S1", "frame 2");
         Assert.Equal(new[] { "earth_library", "open_field" }, Session.ActiveBundles());
+        AssetManager.LoadAssetBundleByFilePath("Backgrounds/Beach/beach_day");
+        s.Run("frame 2");
+        Assert.Equal(new[] { "beach", "earth_library", "open_field" }, Session.ActiveBundles());
+    }
+
+    [Fact]
+    public void BundlesThatAreNotShippedAreNotHeldAndTheNightInnIsTheInn()
+    {
+        using Session s = Title();
+        s.Run("call AssetBundleLoader LoadBundlesForEpisode E5S13", "frame 2");
+        Assert.Equal(new[] { "inn" }, Session.ActiveBundles());
+        Assert.DoesNotContain("error", s.Run("send AssetBundleLoader UnloadAssetBundle mageacademylab", "call AssetBundleLoader LoadBundlesForEpisode E1S1"));
     }
 }
