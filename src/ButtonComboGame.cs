@@ -196,7 +196,8 @@ public class ButtonComboGame : AbsMinigame
     public void PressButton1()
     {
         // Compares the pressed button with the expected element of the combo. The same pattern
-        // repeats for every button.
+        // repeats for every button. While a completed combo fades out there is nothing to match.
+        if (currentCombo.Count == 0) return;
         var currentComboElement = currentCombo[currentComboIndex];
         if (currentComboElement == ButtonEnum.Button1){
             HandleCorrectButtonPress();
@@ -208,6 +209,7 @@ public class ButtonComboGame : AbsMinigame
 
     public void PressButton2()
     {
+        if (currentCombo.Count == 0) return;
         var currentComboElement = currentCombo[currentComboIndex];
         if (currentComboElement == ButtonEnum.Button2)
         {
@@ -221,6 +223,7 @@ public class ButtonComboGame : AbsMinigame
 
     public void PressButton3()
     {
+        if (currentCombo.Count == 0) return;
         var currentComboElement = currentCombo[currentComboIndex];
         if (currentComboElement == ButtonEnum.Button3)
         {
@@ -234,6 +237,7 @@ public class ButtonComboGame : AbsMinigame
 
     public void PressButton4()
     {
+        if (currentCombo.Count == 0) return;
         var currentComboElement = currentCombo[currentComboIndex];
         if (currentComboElement == ButtonEnum.Button4)
         {
@@ -247,6 +251,7 @@ public class ButtonComboGame : AbsMinigame
 
     public void PressButton5()
     {
+        if (currentCombo.Count == 0) return;
         var currentComboElement = currentCombo[currentComboIndex];
         if (currentComboElement == ButtonEnum.Button5)
         {
@@ -260,6 +265,7 @@ public class ButtonComboGame : AbsMinigame
 
     public void PressButton6()
     {
+        if (currentCombo.Count == 0) return;
         var currentComboElement = currentCombo[currentComboIndex];
         if (currentComboElement == ButtonEnum.Button6)
         {
@@ -308,6 +314,7 @@ public class ButtonComboGame : AbsMinigame
             if (completedCombos >= activeRules.targetCombos)
             {
                 //End the game. Player wins.
+                isGameStarted = false;
                 isGameOver = true;
                 EndMinigame();
             }

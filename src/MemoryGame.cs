@@ -92,8 +92,8 @@ public class MemoryGame : AbsMinigame
         buttonMapping.Add(MemoryPattern.UpButton, upButton);
         buttonMapping.Add(MemoryPattern.DownButton, downButton);
         buttonMapping.Add(MemoryPattern.CenterButton, centerButton);
-        // This reads activeRules before a difficulty is chosen, so the first round's length comes
-        // from whatever rules were assigned in the inspector.
+        // This reads activeRules before a difficulty is chosen; StartMinigame sets both again
+        // from the chosen rules.
         maxDisplayIndex = activeRules.startingMovesCount;
 
         var mm = FindObjectOfType<MinigameManager>();
@@ -180,6 +180,8 @@ public class MemoryGame : AbsMinigame
         instructionsOverlay.SetActive(false);
         GenerateMemoryPattern(activeRules.startingMovesCount);
         currentMoveCount = activeRules.startingMovesCount;
+        maxDisplayIndex = activeRules.startingMovesCount;
+        FindObjectOfType<MinigameManager>().SetTimerMax(activeRules.secondsForClick);
 
         leftButton.gameObject.SetActive(true);
         rightButton.gameObject.SetActive(true);
@@ -512,6 +514,8 @@ public class MemoryGame : AbsMinigame
     private IEnumerator PlayerMakesError()
     {
         isPlayerTurn = false;
+        // A miss in the final round means it is shown again, not won
+        isFinalTurn = false;
         FindObjectOfType<MinigameManager>().DisableTimerBar();
         EnableAllButtons(false);
         DisableMouseOvers();

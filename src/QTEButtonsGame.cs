@@ -53,6 +53,7 @@ public class QTEButtonsGame : AbsMinigame
     private int currentPoints;
     private float buttonTimer;
     private float nextButtonTime;
+    private float spawnTime;
 
     private List<QTEButtonScript> activeButtons = new List<QTEButtonScript>();
     private bool isGameStarted;
@@ -86,7 +87,7 @@ public class QTEButtonsGame : AbsMinigame
             {
                 AddButton();
                 buttonTimer = 0;
-                nextButtonTime = activeRules.spawnTime;
+                nextButtonTime = spawnTime;
             }
             else
             {
@@ -116,7 +117,8 @@ public class QTEButtonsGame : AbsMinigame
         instructionsOverlay.SetActive(false);
         currentPoints = 0;
         buttonTimer = 0;
-        nextButtonTime = activeRules.spawnTime;
+        spawnTime = activeRules.spawnTime;
+        nextButtonTime = spawnTime;
         isGameStarted = true;
         gameTimer = 0;
         isWin = false;
@@ -164,10 +166,10 @@ public class QTEButtonsGame : AbsMinigame
         }
         currentPoints++;
         buttonTimer = 0;
-        // This changes the rules object itself. With a scene-held object this persists if the game
-        // is played again. Nothing here keeps it positive; at zero or below, a button spawns on
-        // every step that has a free slot.
-        activeRules.spawnTime -= activeRules.spawnDecreaseAfterClick;
+        // Only this game's spawn time shrinks; the rules keep their values for the next game.
+        // Nothing here keeps it positive; at zero or below, a button spawns on every step that has
+        // a free slot.
+        spawnTime -= activeRules.spawnDecreaseAfterClick;
     }
 
     private void AddButton()
@@ -197,7 +199,7 @@ public class QTEButtonsGame : AbsMinigame
     }
 
     /// <summary>
-    /// The list is not emptied, so this is only called once the game has ended.
+    /// Destroys the buttons on screen and empties the list, so a new game starts with none.
     /// </summary>
     private void ClearAllButtons()
     {
@@ -205,5 +207,6 @@ public class QTEButtonsGame : AbsMinigame
         {
             btn.DestroyButton();
         }
+        activeButtons.Clear();
     }
 }

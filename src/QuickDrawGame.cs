@@ -62,6 +62,7 @@ public class QuickDrawGame : AbsMinigame {
     private Mailbox currentBox;
     private bool isMovingNextButton;
     private int playerErrors;
+    private bool isLetterFading;
 
     // Mailbox enum
     public enum Mailbox {
@@ -234,9 +235,15 @@ public class QuickDrawGame : AbsMinigame {
 
         // The new letter rises each fixed step until MoveNextButtonGraphic stops it.
         isMovingNextButton = true;
+        isLetterFading = false;
     }
 
     private IEnumerator HandleCorrectClick() {
+        // The letter has been answered once it starts fading; later clicks on it count for nothing
+        if (isLetterFading) {
+            yield break;
+        }
+        isLetterFading = true;
         FindObjectOfType<MinigameManager>().PlayMinigameSoundEffect(SECorrectButtonClicked);
 
         // Resetting the timer gives the next letter a full clickSeconds.
@@ -259,6 +266,10 @@ public class QuickDrawGame : AbsMinigame {
     }
 
     private IEnumerator HandleIncorrectClick(GameObject buttonPressed) {
+        if (isLetterFading) {
+            yield break;
+        }
+        isLetterFading = true;
         FindObjectOfType<MinigameManager>().PlayMinigameSoundEffect(SEWrongButtonClicked);
 
         // Shakes the wrong button 2 units sideways for a quarter second as feedback.

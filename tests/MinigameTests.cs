@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Utage;
@@ -114,16 +115,28 @@ public class MinigameTests
     {
         using Session s = Begin("ButtonComboGame");
         Assert.Equal("SEStartMinigame", s.Find<AudioSource>("Canvas/MainGame/MinigameManager").oneShots.First().name);
+        RectTransform bar = s.Find<RectTransform>("Canvas/MainGame/Timer/TimerBar/ProgressBar");
         List<int> lengths = new List<int>();
         for (int i = 0; i < 3; i++)
         {
             s.Run("wait 0.5");
             int[] combo = ReadCombo(s);
             lengths.Add(combo.Length);
-            PlayCombo(s, combo);
+            foreach (int button in combo)
+            {
+                s.Run("press " + Games + "ButtonComboGame(Clone)/Button" + button);
+            }
+            if (i < 2)
+            {
+                s.Run("wait 0.3");
+            }
         }
         Assert.Equal(new[] { 3, 4, 5 }, lengths);
         Assert.Equal(1, Param("ButtonComboGame"));
+        // The win stops the press timer
+        float width = bar.sizeDelta.x;
+        s.Run("frame 5");
+        Assert.Equal(width, bar.sizeDelta.x);
     }
 
     [Fact]
@@ -228,6 +241,39 @@ public class MinigameTests
     }
 
     [Fact]
+    public void MemoryMissInTheFinalRoundShowsItAgain()
+    {
+        using Session s = Begin("MemoryGame");
+        for (int round = 0; round < 2; round++)
+        {
+            foreach (string button in WatchSequence(s))
+            {
+                s.Run("press " + Games + "MemoryGame(Clone)/" + button);
+            }
+        }
+        List<string> final = WatchSequence(s);
+        s.Run("press " + Games + "MemoryGame(Clone)/" + MemoryButtons.First(b => b != final[0]));
+        final = WatchSequence(s);
+        Assert.Equal(4, final.Count);
+        Assert.False(Host.Resolve("Canvas/MainGame/WinImage").activeSelf);
+        foreach (string button in final)
+        {
+            s.Run("press " + Games + "MemoryGame(Clone)/" + button);
+        }
+        s.Run("wait 1");
+        Assert.Equal(1, Param("MemoryGame"));
+    }
+
+    [Fact]
+    public void MemoryRoundsFollowTheChosenRulesNotTheInspectorsActiveOnes()
+    {
+        using Session s = new Session("--scene", "1");
+        ((GameObject)Resources.Load("Minigames/MemoryGame")).GetComponent<MemoryGame>().activeRules.startingMovesCount = 3;
+        s.Run("wait 2", "press Canvas/Title/TitleButtons/Start", "send MinigameManager StartMinigame MemoryGame 0 1", "frame", "press " + Games + "MemoryGame(Clone)/Instructions/Easy");
+        Assert.Equal(2, WatchSequence(s).Count);
+    }
+
+    [Fact]
     public void MemoryTimeoutCountsAsAMiss()
     {
         using Session s = Begin("MemoryGame", "Normal");
@@ -269,7 +315,8 @@ public class MinigameTests
         s.Run("wait 3");
         Assert.Equal(3, ReactionCanvas.childCount);
         s.Run("press " + Games + "QTEButtonsGame(Clone)/Canvas/QTEButton(Clone)", "press " + Games + "QTEButtonsGame(Clone)/Canvas/QTEButton(Clone)");
-        Assert.Equal(0.45f, game.activeRules.spawnTime, 3);
+        Assert.Equal(0.45f, (float)typeof(QTEButtonsGame).GetField("spawnTime", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game), 3);
+        Assert.Equal(0.5f, game.activeRules.spawnTime);
         s.Run("frame");
         Assert.Equal(2, ReactionCanvas.childCount);
         s.Run("wait 5");
@@ -291,8 +338,11 @@ public class MinigameTests
         using Session s = Begin("QuickDrawGame");
         for (int i = 0; i < 4; i++)
         {
+            // A second press on a letter already answered counts for nothing
+            Assert.False(Host.Resolve("Canvas/MainGame/WinImage").activeSelf);
             s.Run("wait 0.5");
-            s.Run("press " + Games + "QuickDrawGame(Clone)/" + RisenLetter() + "Mailbox");
+            string mailbox = "press " + Games + "QuickDrawGame(Clone)/" + RisenLetter() + "Mailbox";
+            s.Run(mailbox, mailbox);
         }
         Assert.Equal(1, Param("QuickDrawGame"));
         Assert.True(Host.Resolve("Canvas/MainGame/WinImage").activeSelf);
