@@ -66,6 +66,11 @@ public class EscapeHandler : MonoBehaviour
             }
             else
             {
+                // An exit prompt's No turns auto back on
+                if (openPrompt.GetComponent<ExitPrompt>() != null)
+                {
+                    openPrompt.GetComponent<ExitPrompt>().ClickNo();
+                }
                 openPrompt.SetActive(false);
             }
             

@@ -104,8 +104,8 @@ public class ExtrasUI : MonoBehaviour
 
     public void OpenExtras()
     {
-        // The listener is added without clearing, so opening extras again adds another copy of
-        // CloseExtras.
+        // Cleared first, so opening extras again leaves one CloseExtras listener.
+        returnButton.onClick.RemoveAllListeners();
         returnButton.onClick.AddListener(CloseExtras);
         extrasMenu.SetActive(true);
     }

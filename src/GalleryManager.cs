@@ -71,13 +71,12 @@ public class GalleryManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Default tracks are unlocked before the optional clear, so ClearPlayerPrefs also wipes
-        // them until the next Start.
-        HandleDefaultUnlocks();
+        // Default tracks are unlocked after the optional clear, so they stay unlocked.
         if (clearGalleryData)
         {
             ClearPlayerPrefs();
         }
+        HandleDefaultUnlocks();
 
         if (unlockAllCG)
         {

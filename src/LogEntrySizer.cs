@@ -9,6 +9,7 @@ public class LogEntrySizer : MonoBehaviour
 {
     private bool isHeightGenerated;
     private bool hasName;
+    private Vector3 dividerStart;
 
     public Text messageText;
     public bool isPadded;
@@ -28,6 +29,14 @@ public class LogEntrySizer : MonoBehaviour
     /// </summary>
     public void GenerateHeight()
     {
+        // A relayout moves the divider again from where the first layout found it
+        if (!isHeightGenerated)
+        {
+            dividerStart = divider.rectTransform.localPosition;
+            isHeightGenerated = true;
+        }
+        divider.rectTransform.localPosition = dividerStart;
+
         // First, find and store pointers to the name, message, and background objects within the instantiated log entry
         RectTransform[] logComponents = GetComponentsInChildren<RectTransform>();
         float entryHeight = 0;
@@ -46,8 +55,8 @@ public class LogEntrySizer : MonoBehaviour
             {
                 messageText = i.gameObject.GetComponent<Utage.UguiNovelText>();                
             }
-            // Add the height of all objects EXCEPT the sound, background, and TextScale objects
-            if (!(i.gameObject.name == "sound" || i.gameObject.name.Contains("Bacl") || i.gameObject.name == "TextScale")) entryHeight += i.rect.height;
+            // Add the height of all objects EXCEPT the entry itself, whose height this sets, and the sound, background, and TextScale objects
+            if (i != transform && !(i.gameObject.name == "sound" || i.gameObject.name.Contains("Bacl") || i.gameObject.name == "TextScale")) entryHeight += i.rect.height;
         }
         // If the log entry does not have a name, offset the text up to account for reduced height
         if (!hasName)

@@ -17,6 +17,7 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
     public GameObject portraitObject;
     public RawImage portraitImage;
 	public string activePortraitLoc;
+    private Coroutine removal;
 
 	// Use this for initialization
 	void Awake () {
@@ -34,6 +35,12 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
     /// while still activating the object.
     /// </summary>
     public void AddPortrait(AdvCommandSendMessageByName command) {
+        // A removal still fading out would clear this portrait; it is cut short instead
+        if (removal != null) {
+            StopCoroutine(removal);
+            removal = null;
+            RemovePortraitNoFade();
+        }
 		activePortraitLoc = command.ParseCellOptional<string>(AdvColumnName.Arg3,string.Empty);
 		Texture2D newPortrait = Resources.Load<Texture2D>(activePortraitLoc);
 		portraitImage.texture = newPortrait;
@@ -46,7 +53,7 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
     public void RemovePortrait(AdvCommandSendMessageByName command) {
 		activePortraitLoc = string.Empty;
         if (portraitObject.activeInHierarchy) {
-            StartCoroutine(DisablePortrait());
+            removal = StartCoroutine(DisablePortrait());
         }
     }
 
@@ -56,6 +63,11 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
     }
 
     public void SwitchPortrait(AdvCommandSendMessageByName command) {
+        if (removal != null) {
+            StopCoroutine(removal);
+            removal = null;
+            RemovePortraitNoFade();
+        }
 		activePortraitLoc = command.ParseCellOptional<string>(AdvColumnName.Arg3,string.Empty);
 		Texture2D newPortrait = Resources.Load<Texture2D>(activePortraitLoc);
 		portraitImage.texture = newPortrait;
@@ -78,6 +90,7 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
             portraitImage.texture = null;
             portraitObject.SetActive(false);
         }
+        removal = null;
     }
 
     public void OnClear() {

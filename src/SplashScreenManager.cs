@@ -46,9 +46,10 @@ public class SplashScreenManager : MonoBehaviour {
     /// </summary>
     private void OnEnable() {
         // On later enables the splash and version number have already played, so they are hidden
-        // rather than faded again.
+        // rather than faded again; the splash may already have been destroyed.
         if (!isStartup) {
-            splashScreenFader.gameObject.SetActive(false);
+            if (splashScreenFader != null)
+                splashScreenFader.gameObject.SetActive(false);
             versionNumberFader.gameObject.SetActive(false);
         }
     }

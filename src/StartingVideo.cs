@@ -112,6 +112,7 @@ public class StartingVideo : MonoBehaviour {
 
             if (loadSceneAfterVideo)
             {
+                isSceneLoading = true;
                 StartCoroutine(LoadTitleSceneAsync());
             }
         }

@@ -26,12 +26,11 @@ public class TextEntryFocus : MonoBehaviour
     }
 
     /// <summary>
-    /// Yielding a float waits a single frame, not fadeDelay seconds; Unity treats unknown yield
-    /// values as one frame.
+    /// Focuses the field once fadeDelay seconds have passed.
     /// </summary>
     public IEnumerator FocusOnInput()
     {
-		yield return fadeDelay;
+		yield return new WaitForSeconds(fadeDelay);
         InputField inputField = GetComponent<InputField>();
         inputField.ActivateInputField();
 	}

@@ -19,8 +19,7 @@ public class ToggleMouseOver : MonoBehaviour {
     /// </summary>
     public void OnMouseEnter()
     {
-        // If the toggle changes while hovered, the exit handler restores the other image and one
-        // can stay at half alpha.
+        // If the toggle changes while hovered, the other image is dimmed; exit restores both.
         if (toggle.isOn)
         {
             checkmark.color = new Color(checkmark.color.r, checkmark.color.g, checkmark.color.b, 0.5f);
@@ -39,10 +38,12 @@ public class ToggleMouseOver : MonoBehaviour {
         if (toggle.isOn)
         {
             checkmark.color = new Color(checkmark.color.r, checkmark.color.g, checkmark.color.b, 1f);
+            toggleImage.color = new Color(toggleImage.color.r, toggleImage.color.g, toggleImage.color.b, 1f);
         }
         else
         {
             toggleImage.color = new Color(toggleImage.color.r, toggleImage.color.g, toggleImage.color.b, 1f);
+            checkmark.color = new Color(checkmark.color.r, checkmark.color.g, checkmark.color.b, 1f);
         }
     }
 }

@@ -23,7 +23,7 @@ public class UIAssetFadeOut : MonoBehaviour {
     public void StartFadeOut()
     {
         // Coroutines cannot start on an inactive object, so an inactive fader is skipped silently.
-        if (gameObject.activeSelf)
+        if (gameObject.activeInHierarchy)
             StartCoroutine(InitiateFadeOut());
     }
 }

@@ -35,6 +35,13 @@ public class UIAssetFader : MonoBehaviour {
             StartCoroutine(InitiateFade());
             StartCoroutine(EnableEventTriggers());
         }
+        else if (GetComponent<CanvasRenderer>() != null)
+        {
+            // With fades off, a fade cut short by a disable must not leave the controls off or the
+            // alpha part way
+            SkipFade();
+            StartCoroutine(EnableEventTriggers());
+        }
     }
 
     /// <summary>

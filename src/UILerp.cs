@@ -21,8 +21,7 @@ public class UILerp : MonoBehaviour {
     /// </summary>
     private void OnEnable()
     {
-        // The lerp time counts from enable, so the delay also counts toward the distance covered.
-        // With speed 2 and delay 1, the object is already 2 units along when it starts moving.
+        // The lerp time counts from the end of the delay (see WaitForDelay).
         startTime = Time.time;
         journeyLength = Vector3.Distance(startPosition.position, endPosition.position);
         hasDelayEnded = false;
@@ -48,12 +47,10 @@ public class UILerp : MonoBehaviour {
             // If the start and end coincide, journeyLength is 0 and the fraction is not a finite
             // number.
             float fractionOfJourney = distCovered / journeyLength;
-            // Vector2.Lerp drops z, so the object's z becomes 0 while it moves.
-            gameObject.transform.position = Vector2.Lerp(startPosition.position, endPosition.position, fractionOfJourney);
+            gameObject.transform.position = Vector3.Lerp(startPosition.position, endPosition.position, fractionOfJourney);
 
-            // Only x is checked to end the move. A path that changes only in y never ends and
-            // keeps recomputing its position.
-            if (Mathf.Abs(gameObject.transform.position.x - endPosition.position.x) <= 0.01)
+            // The move ends once the object has reached the end position.
+            if (Vector3.Distance(gameObject.transform.position, endPosition.position) <= 0.01)
             {
                 hasLerpEnded = true;
             }
@@ -63,6 +60,7 @@ public class UILerp : MonoBehaviour {
     private IEnumerator WaitForDelay()
     {
         yield return new WaitForSeconds(delay);
+        startTime = Time.time;
         hasDelayEnded = true;
     }
 }

@@ -32,7 +32,7 @@ public class EffectsTests
         Assert.Equal(0.5f, s.Find<Image>("Canvas/MainGame/OptionsMenu/FullScreen").color.a);
         s.Run("press Canvas/MainGame/OptionsMenu/FullScreen", "call Canvas/MainGame/OptionsMenu/FullScreen OnMouseExit");
         Assert.Equal(1f, s.Find<Image>("Canvas/MainGame/OptionsMenu/FullScreen/Checkmark").color.a);
-        Assert.Equal(0.5f, s.Find<Image>("Canvas/MainGame/OptionsMenu/FullScreen").color.a);
+        Assert.Equal(1f, s.Find<Image>("Canvas/MainGame/OptionsMenu/FullScreen").color.a);
         s.Run("call " + Window + "MenuToggle MouseExit", "call " + Window + "MenuToggle MouseEnter");
         Assert.Equal("ArrowRightHover", s.Find<Image>(Window + "MenuToggle").sprite.name);
     }
@@ -44,6 +44,11 @@ public class EffectsTests
         s.Run("wait 0.4", "press " + Window + "MenuToggle", "wait 0.4", "press " + Window + "MenuToggle");
         Assert.False(s.Find<Button>(Window + "QuickSave").enabled);
         s.Run("wait 0.4", "press " + Window + "MenuButton", "press Canvas/MainGame/OptionsMenu/ExitToTitle", "press Canvas/MainGame/ExitToTitleMenu/Yes", "wait 2.5", "press Canvas/Title/TitleButtons/Start");
+        Assert.True(s.Find<Button>(Window + "QuickSave").enabled);
+        Assert.Equal(1f, s.Find<CanvasRenderer>(Window + "QuickSave").GetAlpha());
+        // The window hidden while the buttons still fade in
+        s.Run("press " + Window + "MenuToggle", "wait 0.4", "press " + Window + "MenuToggle", "key Escape", "frame", "press Canvas/MainGame/OptionsMenu/ExitToTitle",
+            "press Canvas/MainGame/ExitToTitleMenu/Yes", "wait 2.5", "press Canvas/Title/TitleButtons/Start", "wait 0.4");
         Assert.True(s.Find<Button>(Window + "QuickSave").enabled);
         Assert.Equal(1f, s.Find<CanvasRenderer>(Window + "QuickSave").GetAlpha());
     }
@@ -88,15 +93,23 @@ public class EffectsTests
     }
 
     [Fact]
-    public void LerpWaitsItsDelayAndEndsOnX()
+    public void LerpWaitsItsDelayThenMovesFromTheStartToTheEnd()
     {
         using Session s = new Session("--scene", "1");
         Transform shine = Host.Resolve("Canvas/Title/TitleLogo/LogoShine").transform;
         s.Run("wait 1.3");
         Assert.Equal(-300f, shine.localPosition.x);
+        s.Run("wait 0.3");
+        Assert.True(shine.localPosition.x < -200f);
         s.Run("wait 1");
         Assert.Equal(300f, shine.localPosition.x, 1);
         Assert.Equal(50f, shine.localPosition.y, 1);
+        // A vertical slide runs to its end too
+        Host.Resolve("Canvas/Title/ShineEnd").transform.localPosition = new Vector3(-300, 250, 0);
+        shine.gameObject.SetActive(false);
+        shine.gameObject.SetActive(true);
+        s.Run("wait 1.2");
+        Assert.Equal(250f, shine.localPosition.y, 1);
     }
 
     [Fact]

@@ -66,7 +66,7 @@ public class ExtrasTests
         gallery.unlockAllBG = true;
         s.Run("frame");
         Assert.Equal(-1, Pref("Stale"));
-        Assert.Equal(-1, Pref("MusicTo Esaria"));
+        Assert.Equal(0, Pref("MusicTo Esaria"));
         Assert.Equal(0, Pref("Forest"));
         Assert.Equal(-1, Pref("CG01"));
         gallery.unlockAllCG = gallery.unlockAllMusic = true;

@@ -156,6 +156,12 @@ public class NovelTests
         Assert.Equal("Villain", s.Find<RawImage>("Canvas/MainGame/Portrait").texture.name);
         s.Run("press Canvas/MainGame/Load/Slot2");
         Assert.False(Active("Canvas/MainGame/Portrait"));
+        // A portrait added while the last one fades out stays, faded in
+        s.Run("key Escape", "frame", "send PortraitManager AddPortrait Portraits/Hero", "send PortraitManager RemovePortrait", "wait 0.3",
+            "send PortraitManager AddPortrait Portraits/Villain", "wait 0.6");
+        Assert.True(Active("Canvas/MainGame/Portrait"));
+        Assert.Equal("Villain", s.Find<RawImage>("Canvas/MainGame/Portrait").texture.name);
+        Assert.Equal(1f, s.Find<CanvasRenderer>("Canvas/MainGame/Portrait").GetAlpha());
     }
 
     [Fact]
@@ -290,6 +296,12 @@ public class NovelTests
         Assert.Equal(expected, Backlog(s, "Dana|Later."));
         s.Run("press Canvas/MainGame/Backlog/Back", "frame");
         Assert.Equal(expected, Backlog(s));
+        Assert.Equal(-24f, s.Find<RectTransform>("Canvas/MainGame/Backlog/Content/LogEntry(Clone)[2]/Divider").localPosition.y);
+        // Laying the same entries out again gives the same heights and dividers
+        Host.Resolve("Canvas/MainGame/Backlog/Content").SetActive(false);
+        Host.Resolve("Canvas/MainGame/Backlog/Content").SetActive(true);
+        s.Run("frame");
+        Assert.Equal(expected, Host.Resolve("Canvas/MainGame/Backlog/Content").transform.Cast<Transform>().Select(t => ((RectTransform)t).sizeDelta.y).ToArray());
         Assert.Equal(-24f, s.Find<RectTransform>("Canvas/MainGame/Backlog/Content/LogEntry(Clone)[2]/Divider").localPosition.y);
     }
 

@@ -76,6 +76,10 @@ public class TitleTests
         Assert.Contains("Canvas/Title/WhiteFade: active", s.Run("show Canvas/Title/WhiteFade"));
         s.Run("wait 1.5");
         Assert.Contains("no such object", s.Run("show Canvas/Title/WhiteFade", "show Canvas/Title/Splash"));
+        // Shown again once the splash is gone, the title hides the version
+        Assert.DoesNotContain("error", s.Run("press Canvas/Title/TitleButtons/Start", "wait 0.4", "press Canvas/MainGame/MessageWindow/MenuButton",
+            "press Canvas/MainGame/OptionsMenu/ExitToTitle", "press Canvas/MainGame/ExitToTitleMenu/Yes", "wait 1.1"));
+        Assert.False(Host.Resolve("Canvas/Title/Version").activeSelf);
     }
 
     [Fact]

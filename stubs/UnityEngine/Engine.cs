@@ -249,7 +249,7 @@ namespace UnityEngine
             }
         }
 
-        private static void StopRoutines(Predicate<Coroutine> match)
+        internal static void StopRoutines(Predicate<Coroutine> match)
         {
             routines.RemoveAll(match);
             endOfFrame.RemoveAll(match);

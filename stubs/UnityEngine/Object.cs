@@ -99,6 +99,13 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
+        {
+        }
+    }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -142,8 +149,13 @@ namespace UnityEngine
             get { return transform.Root.gameObject.isPrefab; }
         }
 
+        // A destroyed object can no longer be used, as in Unity
         public void SetActive(bool value)
         {
+            if (destroyed)
+            {
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            }
             if (activeSelfValue != value)
             {
                 activeSelfValue = value;
@@ -346,6 +358,11 @@ namespace UnityEngine
             Coroutine coroutine = new Coroutine(this, routine);
             Engine.Step(coroutine);
             return coroutine;
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            Engine.StopRoutines(r => r == routine);
         }
     }
 

@@ -165,8 +165,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        // The scene's first enabled camera
-        public static Camera current
+        // The scene's first enabled camera; no tags are kept, so it stands for the one tagged MainCamera
+        public static Camera main
         {
             get { return Engine.FindAll<Camera>().FirstOrDefault(c => c.enabled); }
         }
