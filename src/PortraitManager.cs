@@ -37,8 +37,6 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
     public void AddPortrait(AdvCommandSendMessageByName command) {
         // A removal still fading out would clear this portrait; it is cut short instead
         if (removal != null) {
-            StopCoroutine(removal);
-            removal = null;
             RemovePortraitNoFade();
         }
 		activePortraitLoc = command.ParseCellOptional<string>(AdvColumnName.Arg3,string.Empty);
@@ -58,14 +56,17 @@ public class PortraitManager : MonoBehaviour, IAdvCustomSaveDataIO {
     }
 
     public void RemovePortraitNoFade() {
+        // Any removal still fading out is done by this one
+        if (removal != null) {
+            StopCoroutine(removal);
+            removal = null;
+        }
         portraitImage.texture = null;
         portraitObject.SetActive(false);
     }
 
     public void SwitchPortrait(AdvCommandSendMessageByName command) {
         if (removal != null) {
-            StopCoroutine(removal);
-            removal = null;
             RemovePortraitNoFade();
         }
 		activePortraitLoc = command.ParseCellOptional<string>(AdvColumnName.Arg3,string.Empty);
